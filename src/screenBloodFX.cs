@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ScreenBloodFX : MonoBehaviour 
+{
+	public GameObject    bloodEmitter;
+
+	// Use this for initialization
+	void Start ()
+	{
+		// The emitter is spawned once at this object's position and rotation.
+		Instantiate(bloodEmitter, gameObject.transform.position, gameObject.transform.localRotation);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+	}
+}
