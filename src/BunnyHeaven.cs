@@ -25,7 +25,7 @@ public class BunnyHeaven : MonoBehaviour {
 		// The style names used below are looked up in this skin.
 		GUI.skin = Skin;
 		
-		string playTime = PlayerPrefs.GetString("TotalPlayingTime");
+		string playTime = PlayerPrefs.GetString("TotalPlayingTime", TimeSpan.Zero.ToString());
 		
 		TimeSpan elapsedSpan = TimeSpan.Parse(playTime);
 		

@@ -70,6 +70,7 @@ public class Game : MonoBehaviour
 	string UniqueID = string.Empty;
 	
 	private float m_InStateTimer = 0.0f;
+	private double StartPlayTime = SystemTime.timeSinceLaunch;
 	public static int LastSessionBunniesKilled = 0;
 	
 	public GUISkin Skin;
@@ -271,8 +272,11 @@ public class Game : MonoBehaviour
 		}
 	}
 	
+	// Adds the time played since this world started to the saved total.
 	void OnDestroy()
 	{
+		TimeSpan played = TimeSpan.FromSeconds( SystemTime.timeSinceLaunch - StartPlayTime );
+		PlayerPrefs.SetString( "TotalPlayingTime", ( TimeSpan.Parse( PlayerPrefs.GetString( "TotalPlayingTime", TimeSpan.Zero.ToString() ) ) + played ).ToString() );
 	}
 	
 	void OnDisable()
@@ -383,6 +387,10 @@ public class Game : MonoBehaviour
 		SetState( State.VIEWING );
 		
 		UnlockableUI = (GameObject)Resources.Load( "Prefabs/UnlockUIBackplane" );
+		
+		LevelNamePrefab = (GameObject)Instantiate( Resources.Load( "Prefabs/LevelName" ) );
+		LevelNamePrefab.GetComponent<LevelName>().SetLevelName( LevelName );
+		LevelNamePrefab.SetActive( false );
 	}
 	
 	void Awake()
@@ -585,7 +593,7 @@ public class Game : MonoBehaviour
 			}
 		}
 
-        m_InStateTimer += Time.deltaTime;
+        m_InStateTimer += Time.unscaledDeltaTime;
 
         if (m_InStateTimer > 0.2f)
         {

@@ -390,7 +390,7 @@ public class Objectives : MonoBehaviour {
 	void OnGUI()
 	{
 		GUI.skin = Skin;
-		if (Game.Instance.GetState() == GameState.WORLDMAP)
+		if (Game.Instance.GetState() == Game.State.GAME)
 		{
 			// The small box is drawn before the delay check below, so the running objective stays
 			// visible while a popup waits.
@@ -627,7 +627,7 @@ public class Objectives : MonoBehaviour {
 
 	void Update () {
 		if (Game.Instance != null)
-			if (Game.Instance.GetState() != GameState.WORLDMAP)
+			if (Game.Instance.GetState() != Game.State.GAME)
 				return;
 		
 		// Re-disabled every frame while the prompt is up, so weapons stay locked even if something

@@ -80,9 +80,7 @@ public class WeaponManager : MonoBehaviour {
 	private void OnEvent(AmmoCrate.CrateDestroyedEvent e){
 		
 		ammoPickupTimer = 0;
-		// The int overload excludes the upper bound, so this yields only 1 or 2 and the third case
-		// is never reached.
-		var ammoType = Random.Range(1, 3);
+		var ammoType = Random.Range(1, 4);
 		
 		switch(ammoType){
 		case 1:

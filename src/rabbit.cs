@@ -14,8 +14,7 @@ public class Rabbit : MonoBehaviour
 	private Vector2             StartRotation = new Vector2(0,360);
 	public Animator             RabbitAnimator;
 	/// <summary>
-	/// Update acts only on WANDERING, BEINGLOVED and SCARED. NAVIGATING and AUTOKILL get nothing
-	/// there.
+	/// Update acts on WANDERING, BEINGLOVED, NAVIGATING and SCARED. AUTOKILL gets nothing there.
 	/// </summary>
 	public enum RabbitState { WANDERING, BEINGLOVED, NAVIGATING, SCARED, AUTOKILL };
 	private float               timer = 0;
@@ -247,7 +246,7 @@ public class Rabbit : MonoBehaviour
 		// Screen blood is shown only when the camera is within 6 units.
 		if (distanceToCamera < 6)
 		{
-			CameraBloodFX bloodFX = (CameraBloodFX)FindObjectOfType(typeof(CameraBloodFX));
+			ScreenBloodFX bloodFX = (ScreenBloodFX)FindObjectOfType(typeof(ScreenBloodFX));
 			if (bloodFX != null)
 			{
 				bloodFX.CreateEffect();
@@ -327,6 +326,11 @@ public class Rabbit : MonoBehaviour
 			}
 
 			transform.RotateAround(Vector3.zero, transform.right, Speed  * Time.deltaTime);
+		}
+
+		if (State == RabbitState.NAVIGATING)
+		{
+			UpdateNavigating();
 		}
 
 		if (State == RabbitState.SCARED)

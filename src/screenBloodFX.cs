@@ -11,6 +11,14 @@ public class ScreenBloodFX : MonoBehaviour
 		Instantiate(bloodEmitter, gameObject.transform.position, gameObject.transform.localRotation);
 	}
 	
+	/// <summary>
+	/// Brings the blood emitter up at the camera.
+	/// </summary>
+	public void CreateEffect()
+	{
+		Instantiate(bloodEmitter, Camera.main.transform.position, Camera.main.transform.rotation);
+	}
+
 	// Update is called once per frame
 	void Update () 
 	{

@@ -1,0 +1,137 @@
+// The host example: does the engine's part and no more. It builds the scene that is asked for or
+// that the code loads, runs frames, and feeds the input read from standard input, one step a line.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Host
+{
+	public static int Main(string[] args)
+	{
+		string scene = "Intro", platform = "WindowsPlayer", prefs = "player.prefs";
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--platform") platform = args[++i];
+			else if (args[i] == "--prefs") prefs = args[++i];
+			else scene = args[i];
+		}
+		if (!Start(scene, (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform), prefs)) return 1;
+		string line;
+		while (!Engine.QuitRequested && (line = Console.In.ReadLine()) != null) Do(line);
+		Engine.Unload();
+		return 0;
+	}
+
+	/// <summary>Sets up the platform and the prefs file, builds the first scene and runs its first frame.</summary>
+	public static bool Start(string scene, RuntimePlatform platform, string prefsFile)
+	{
+		Application.platform = platform;
+		PlayerPrefs.UseFile(prefsFile);
+		Engine.BuildOrder = Scenes.BuildOrder;
+		Engine.SceneBuilder = Scenes.Build;
+		if (Engine.LoadScene(scene))
+		{
+			Frame();
+			return true;
+		}
+		Console.WriteLine("Unknown scene " + scene + "; scenes: " + string.Join(", ", Scenes.BuildOrder));
+		return false;
+	}
+
+	public static void Frame()
+	{
+		Engine.Step();
+		Input.EndFrame();
+	}
+
+	public static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds - 1e-4f && !Engine.QuitRequested; t += Engine.FrameTime) Frame();
+	}
+
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	/// <summary>Carries out one input step.</summary>
+	public static void Do(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return;
+		Console.WriteLine("> " + line.Trim());
+		string rest = line.Trim().Substring(w[0].Length).Trim();
+		switch (w[0])
+		{
+			case "wait": Wait(Number(w[1])); break;
+			case "click":
+				float x, y;
+				if (w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) Click(x, y);
+				else
+				{
+					GUIControl c = GUI.Controls.FirstOrDefault(b => b.kind == "Button" && (b.text == rest || (b.text == "" && b.style == rest)));
+					if (c == null) Console.WriteLine("No button " + rest);
+					else Click(c.rect.center.x, c.rect.center.y);
+				}
+				break;
+			case "aim": Aim(rest); break;
+			case "press": Input.SetMouseButton(w.Length > 1 ? (int)Number(w[1]) : 0, true); Frame(); break;
+			case "release": Input.SetMouseButton(w.Length > 1 ? (int)Number(w[1]) : 0, false); Frame(); break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+				Input.SetKey(key, true);
+				Frame();
+				Input.SetKey(key, false);
+				break;
+			case "hold":
+				KeyCode held = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+				Input.SetKey(held, true);
+				Wait(Number(w[2]));
+				Input.SetKey(held, false);
+				break;
+			case "tilt": Input.acceleration = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
+			case "touch": Input.touchCount = (int)Number(w[1]); break;
+			case "show": Show(); break;
+			default: Console.WriteLine("Unknown step " + w[0]); break;
+		}
+	}
+
+	// A left click at a GUI point (origin top left): pressed for one frame, let go in the next.
+	static void Click(float x, float y)
+	{
+		Input.mousePosition = new Vector3(x, Screen.height - y, 0);
+		Input.SetMouseButton(0, true);
+		Frame();
+		Input.SetMouseButton(0, false);
+		Frame();
+	}
+
+	// Puts the mouse over the nearest active object with the tag in front of the main camera.
+	static void Aim(string tag)
+	{
+		Camera cam = Camera.main;
+		GameObject target = cam == null ? null : GameObject.FindGameObjectsWithTag(tag)
+			.Where(go => cam.WorldToScreenPoint(go.transform.position).z > 0)
+			.OrderBy(go => Vector3.Distance(go.transform.position, cam.transform.position)).FirstOrDefault();
+		if (target == null) { Console.WriteLine("Nothing tagged " + tag + " in view"); return; }
+		Input.mousePosition = cam.WorldToScreenPoint(target.transform.position);
+		Console.WriteLine("Aiming at " + target.name + " " + Input.mousePosition);
+	}
+
+	static void Show()
+	{
+		foreach (GUIControl c in GUI.Controls) Console.WriteLine("GUI " + c);
+		foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
+		{
+			TextMesh mesh = go.GetComponent<TextMesh>();
+			GUIText text = go.GetComponent<GUIText>();
+			if (mesh != null) Console.WriteLine("TEXT " + go.name + ": " + mesh.text);
+			if (text != null) Console.WriteLine("GUITEXT " + go.name + ": " + text.text);
+		}
+		foreach (GameObject go in Engine.Objects.Where(o => o.transform.parent == null))
+		{
+			Quaternion r = go.transform.rotation;
+			Console.WriteLine("ROOT " + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + go.transform.position
+				+ string.Format(CultureInfo.InvariantCulture, " rot ({0:F3}, {1:F3}, {2:F3}, {3:F3})", r.x, r.y, r.z, r.w));
+		}
+	}
+}
