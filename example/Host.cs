@@ -105,16 +105,20 @@ public static class Host
 		Frame();
 	}
 
-	// Puts the mouse over the nearest active object with the tag in front of the main camera.
+	// Puts the mouse over the nearest active object with the tag in front of the main camera, the
+	// nearest one in plain view if there is one.
 	static void Aim(string tag)
 	{
 		Camera cam = Camera.main;
-		GameObject target = cam == null ? null : GameObject.FindGameObjectsWithTag(tag)
-			.Where(go => cam.WorldToScreenPoint(go.transform.position).z > 0)
-			.OrderBy(go => Vector3.Distance(go.transform.position, cam.transform.position)).FirstOrDefault();
+		GameObject[] targets = cam == null ? new GameObject[0] : GameObject.FindGameObjectsWithTag(tag)
+			.Where(go => { Vector3 p = cam.WorldToScreenPoint(go.transform.position); return p.z > 0 && p.x >= 0 && p.x < Screen.width && p.y >= 0 && p.y < Screen.height; })
+			.OrderBy(go => Vector3.Distance(go.transform.position, cam.transform.position)).ToArray();
+		RaycastHit hit;
+		GameObject target = targets.FirstOrDefault(go => Physics.Raycast(cam.ScreenPointToRay(cam.WorldToScreenPoint(go.transform.position)), out hit) && hit.collider.gameObject == go)
+			?? targets.FirstOrDefault();
 		if (target == null) { Console.WriteLine("Nothing tagged " + tag + " in view"); return; }
 		Input.mousePosition = cam.WorldToScreenPoint(target.transform.position);
-		Console.WriteLine("Aiming at " + target.name + " " + Input.mousePosition);
+		Console.WriteLine("Aiming at " + target.name + " " + Vector3.Distance(target.transform.position, cam.transform.position).ToString("F1", CultureInfo.InvariantCulture) + " away");
 	}
 
 	static void Show()
@@ -133,5 +137,6 @@ public static class Host
 			Console.WriteLine("ROOT " + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + go.transform.position
 				+ string.Format(CultureInfo.InvariantCulture, " rot ({0:F3}, {1:F3}, {2:F3}, {3:F3})", r.x, r.y, r.z, r.w));
 		}
+		Console.WriteLine("ACTIVE " + string.Join(", ", Engine.Objects.Where(o => o.activeInHierarchy).GroupBy(o => o.name).Select(g => g.Key + " x" + g.Count())));
 	}
 }

@@ -205,7 +205,7 @@ public static class Scenes
 	{
 		Common();
 		Planet(true);
-		BloodCamera(Camera("Camera", 9));
+		BloodCamera(Camera("Camera", 8));
 		GameObject bar = WeaponBar();
 		GameObject next = Text("NextText", "NEXT");
 		GameObject background = Mesh("NextBackground", null, Mat("NextBackground"));
@@ -215,7 +215,7 @@ public static class Scenes
 		for (int i = 1; i <= 7; i++) panels.Add(Text("Tutorial" + i, "TUTORIAL " + i));
 		Add<TutorialScreen>(Obj("TutorialScreen"), t => { t.WeaponManager = bar; t.NextText = next; t.NextBackground = background; t.ScoreUI = scoreUI; t.GoColor = new Color(0, 1, 0); t.Tutorials = panels.ToArray(); });
 		Add<MoveableObject>(Obj("MoveableObject"));
-		GameObject box = Sphere(At(Obj("Box", "Moveable"), 1, 1, -6.5f), 0.3f);
+		GameObject box = Sphere(At(Obj("Box", "Moveable"), -1.2f, -0.6f, -5.5f), 0.3f);
 		Add<Rigidbody>(box);
 	}
 
