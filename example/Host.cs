@@ -30,7 +30,11 @@ public static class Host
 		Application.platform = platform;
 		PlayerPrefs.UseFile(prefsFile);
 		Engine.BuildOrder = Scenes.BuildOrder;
-		Engine.SceneBuilder = Scenes.Build;
+		Engine.SceneBuilder = name =>
+		{
+			Console.WriteLine("[scene " + name + "]");
+			return Scenes.Build(name);
+		};
 		if (Engine.LoadScene(scene))
 		{
 			Frame();

@@ -231,7 +231,7 @@ namespace UnityEngine
 		}
 
 		// Moves non-kinematic bodies by their velocity, then sends contact messages once per touch
-		// and stops bodies at the surface of what they touch.
+		// and stops bodies at the surface of what they touch (a body without a rigidbody holds them).
 		internal static void Step()
 		{
 			foreach (GameObject go in Engine.Objects.ToArray())
@@ -256,7 +256,8 @@ namespace UnityEngine
 					Vector3 n = Vector3.Normalize(apart);
 					body.transform.position = b.transform.position + n * (a.radius + b.radius);
 					float inward = Vector3.Dot(body.velocity, n);
-					if (inward < 0) body.velocity -= n * inward;
+					if (b.attachedRigidbody == null) body.velocity = Vector3.zero;
+					else if (inward < 0) body.velocity -= n * inward;
 				}
 			}
 			touching = now;
