@@ -138,8 +138,9 @@ public static class Host
 		foreach (GameObject go in Engine.Objects.Where(o => o.transform.parent == null))
 		{
 			Quaternion r = go.transform.rotation;
-			Console.WriteLine("ROOT " + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + go.transform.position
-				+ string.Format(CultureInfo.InvariantCulture, " rot ({0:F3}, {1:F3}, {2:F3}, {3:F3})", r.x, r.y, r.z, r.w));
+			Vector3 p = go.transform.position;
+			Console.WriteLine("ROOT " + go.name + (go.activeSelf ? "" : " (inactive)")
+				+ string.Format(CultureInfo.InvariantCulture, " at ({0:F2}, {1:F2}, {2:F2}) rot ({3:F3}, {4:F3}, {5:F3}, {6:F3})", p.x, p.y, p.z, r.x, r.y, r.z, r.w));
 		}
 		Console.WriteLine("ACTIVE " + string.Join(", ", Engine.Objects.Where(o => o.activeInHierarchy).GroupBy(o => o.name).Select(g => g.Key + " x" + g.Count())));
 	}

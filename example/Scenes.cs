@@ -243,6 +243,9 @@ public static class Scenes
 		GameObject spinner = Obj("PlaySpinner");
 		GameObject viewingRabbit = Obj("IntroRabbit");
 		Add<RabbitManager>(Obj("RabbitManager"));
+		GameObject barrel = Sphere(At(Obj("Barrel", "PhysicsObject"), 1.5f, -0.6f, -4.73f), 0.3f);
+		Add<Rigidbody>(barrel);
+		Add<GravityObject>(barrel);
 		GameObject game = Obj("Game");
 		Add<Objectives>(game);
 		Add<Game>(game, g => { g.LevelName = levelName; g.PrevLevel = prev; g.NextLevel = next; g.LevelMusic = levelName + " Music"; g.IntroRabbit = viewingRabbit; g.Planet = planet; g.PlanetInfo = info; g.PlaySpinner = spinner; g.PauseCamera = pauseCamera; g.GameCamera = gameCamera; g.GameUI = gameUI; });

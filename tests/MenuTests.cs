@@ -87,7 +87,7 @@ public class MenuTests
 		Assert.Contains("[scene Cowboy]", Play.Run("MainMenu", "click NEXT"));
 		Assert.Contains("[scene Intro]", Play.Run("MainMenu", "key Escape"));
 		string tilted = Play.Run("MainMenu", "touch 2;tilt 0 0 0.5;wait 0.5;show");
-		Assert.Contains("ROOT MenuCamera at (0.0, 0.0, -7.0)", tilted);
+		Assert.Contains("ROOT MenuCamera at (0.00, 0.00, -7.00)", tilted);
 		string three = Play.Run("MainMenu", "touch 3;wait 0.5;show;wait 0.6");
 		Assert.DoesNotContain("[scene", Play.Show(three, 1));
 		Assert.Contains("[scene Game]", three);
