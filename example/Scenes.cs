@@ -279,7 +279,7 @@ public static class Scenes
 		Planet(false);
 		GameObject camera = Camera("GameCamera", 9);
 		Sphere(At(Obj("Rabbit", "Rabbit"), 1, 0, -4.9f), 0.3f);
-		GameObject barrel = Sphere(At(Obj("Barrel", "PhysicsObject"), -1, 0, -4.9f), 0.3f);
+		GameObject barrel = Sphere(At(Obj("Barrel", "PhysicsObject"), -1, 0, -6), 0.3f);
 		Add<Rigidbody>(barrel);
 		Add<Gun>(Obj("Gun"), g => { g.GameCamera = camera.GetComponent<Camera>(); g.BulletHitGround = hitGround; g.MetalSpark = Particles("MetalSpark"); g.BloodSplat = bloodSplat; g.RocketExplosion = Particles("RocketExplosion"); g.RabbitGib = gib; g.Rocket = rocket; });
 	}
@@ -289,7 +289,7 @@ public static class Scenes
 		Camera("Camera", 10);
 		Add<Blackbird>(At(Obj("Blackbird"), 0, 6, 0));
 		GameObject target = At(Obj("Target"), 0, 3, 0);
-		Add<DELETEME>(At(Obj("Satellite"), 3, 0, 0), d => d.Target = target);
+		Add<DELETEME>(At(Obj("Satellite"), 3, 1, 0), d => d.Target = target);
 		GameObject rabbit = Sphere(At(Obj("Rabbit"), -2, 0, 0), 0.3f);
 		Add<SimpleTranslate>(rabbit, s => { s.Direction = new Vector3(1, 0, 0); s.Speed = 0.05f; });
 		GameObject trigger = Sphere(Obj("Trigger"), 0.5f, true);
