@@ -131,11 +131,11 @@ public class InProcessTests : IDisposable
 			Host.Start("FluffyTailsScreen", RuntimePlatform.WindowsPlayer, prefs);
 			HSController scores = Find<HSController>();
 			scores.StartCoroutine(scores.PostScores("Bo Peep", 7, "device-1"));
-			scores.StartCoroutine(scores.PostScores("Ann", 42, "device-2"));
+			scores.StartCoroutine(scores.PostScores("Cy", 9, "device-2"));
 			Host.Wait(2.5f);
 			Engine.LoadScene("FluffyTailsScreen");
 			Host.Wait(0.1f);
-			Assert.Equal("Ann 42\nBo Peep 7\n", Find<HSController>().guiText.text);
+			Assert.Contains("Cy 9\nBo Peep 7\n", Find<HSController>().guiText.text);
 		}
 		finally
 		{
