@@ -4,10 +4,6 @@ using Xunit;
 // J18, J22, J24, J25: rabbits, the high-score screen, the prototype gun and the small behaviours.
 public class BehaviourTests
 {
-	static string Line(string text, string start)
-	{
-		return Array.Find(text.Split('\n'), l => l.StartsWith(start));
-	}
 
 	[Fact]
 	public void J18_SpawnersFillTheWorldUpToTwelveRabbits()
@@ -71,7 +67,7 @@ public class BehaviourTests
 		Assert.DoesNotContain("ROOT Rabbit at", Play.Show(output, 2));
 		Assert.Contains("RabbitGib(Clone) x1", Play.Show(output, 2));
 		Assert.Contains("GroundBulletHit(Clone)", Play.Show(output, 3));
-		Assert.NotEqual(Line(Play.Show(output, 3), "ROOT Barrel"), Line(Play.Show(output, 4), "ROOT Barrel"));
+		Assert.NotEqual(Play.Line(Play.Show(output, 3), "ROOT Barrel"), Play.Line(Play.Show(output, 4), "ROOT Barrel"));
 		Assert.Contains("Rocket(Clone) x1", Play.Show(output, 5));
 		Assert.Contains("Bullet fired", output);
 	}
@@ -83,7 +79,7 @@ public class BehaviourTests
 		Assert.Contains("Collided Rabbit", output);
 		Assert.Contains("ROOT Rabbit (inactive)", Play.Show(output, 2));
 		foreach (string mover in new[] { "ROOT Blackbird", "ROOT Satellite" })
-			Assert.NotEqual(Line(Play.Show(output, 1), mover), Line(Play.Show(output, 2), mover));
+			Assert.NotEqual(Play.Line(Play.Show(output, 1), mover), Play.Line(Play.Show(output, 2), mover));
 		Assert.Contains("Tumbleweed(Clone) x1", Play.Show(output, 2));
 		Assert.Contains("Tumbleweed(Clone) x1", Play.Show(output, 3));
 	}

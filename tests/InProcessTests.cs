@@ -108,6 +108,19 @@ public class InProcessTests : IDisposable
 	}
 
 	[Fact]
+	public void J13_AStrokedRabbitIsLovedForFourSeconds()
+	{
+		Host.Start("TutorialIsland", RuntimePlatform.WindowsPlayer, prefs);
+		Host.Frame();
+		Rabbit rabbit = GameObject.FindGameObjectWithTag("Rabbit").GetComponent<Rabbit>();
+		rabbit.SetState(Rabbit.RabbitState.BEINGLOVED);
+		Host.Wait(3.9f);
+		Assert.Equal(0.8f, rabbit.RabbitAnimator.speed);
+		Host.Wait(0.2f);
+		Assert.Equal(1f, rabbit.RabbitAnimator.speed);
+	}
+
+	[Fact]
 	public void J19_GenerationPlacesEverythingOnThePlanetAndCratesCanBeAddedInPlay()
 	{
 		Host.Start("BunnyIsland", RuntimePlatform.WindowsPlayer, prefs);

@@ -47,6 +47,12 @@ public static class Play
 		return output.Split("\n> show")[n].Split("\n> ")[0];
 	}
 
+	/// <summary>The first line of the text that starts so.</summary>
+	public static string Line(string text, string start)
+	{
+		return Array.Find(text.Split('\n'), l => l.StartsWith(start));
+	}
+
 	/// <summary>Enters play on a world: the play spinner, then the first objective prompt.</summary>
 	public const string Enter = "click 950 330;wait 3;";
 }

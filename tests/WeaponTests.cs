@@ -14,7 +14,7 @@ public class WeaponTests
 
 	static string Position(string output, int show, string root)
 	{
-		return System.Array.Find(Play.Show(output, show).Split('\n'), l => l.StartsWith("ROOT " + root + " at")).Split(" rot")[0];
+		return Play.Line(Play.Show(output, show), "ROOT " + root + " at").Split(" rot")[0];
 	}
 
 	[Fact]

@@ -22,7 +22,7 @@ public class WorldTests
 	{
 		string open = Play.Run("BunnyIsland", "show;wait 1;show;click 950 330", Play.Prefs());
 		Assert.Contains("ROOT PlaySpinner at", Play.Show(open, 1));
-		Assert.NotEqual(Line(Play.Show(open, 1), "ROOT Planet"), Line(Play.Show(open, 2), "ROOT Planet"));
+		Assert.NotEqual(Play.Line(Play.Show(open, 1), "ROOT Planet"), Play.Line(Play.Show(open, 2), "ROOT Planet"));
 		Assert.Contains("The Bunny Forest state:GAME", open);
 
 		string locked = Play.Run("WesternPlanet", "show;click 950 330");
@@ -31,10 +31,6 @@ public class WorldTests
 		Assert.DoesNotContain("state:GAME", locked);
 	}
 
-	static string Line(string text, string start)
-	{
-		return System.Array.Find(text.Split('\n'), l => l.StartsWith(start));
-	}
 
 	[Fact]
 	public void J4_WorldButtonsLoadTheNeighboursOrTheIntroAndACompletedWorldShowsItsMark()
@@ -101,7 +97,7 @@ public class WorldTests
 		string output = Play.Run("BunnyIsland", Play.Enter + "click PLAY;wait 2;" + shots + shots + "wait 2.5;show;wait 1;show;click PLAY;wait 0.1", prefs);
 		Assert.Contains("Objective Completed SCARE 3 BUNNIES", output);
 		Assert.Contains("Label \"NEW PLANET UNLOCKED\"", Play.Show(output, 1));
-		Assert.NotEqual(Line(Play.Show(output, 1), "ROOT Planet"), Line(Play.Show(output, 2), "ROOT Planet"));
+		Assert.NotEqual(Play.Line(Play.Show(output, 1), "ROOT Planet"), Play.Line(Play.Show(output, 2), "ROOT Planet"));
 		Assert.Contains("[scene WesternPlanet]", output);
 		var saved = Play.Read(prefs);
 		Assert.Equal("1", saved["Bunny Western"]);
@@ -116,7 +112,7 @@ public class WorldTests
 		string output = Play.Run("BunnyIsland", Play.Enter + "click PLAY;wait 2;" + shots + shots + "wait 2.5;click NOT NOW;wait 0.1;show;wait 1;show",
 			Play.Prefs(("ObjectiveIndex", 3)));
 		Assert.Contains("Enabling Rabbit Spawing", Play.From(output, "> click NOT NOW"));
-		Assert.Equal(Line(Play.Show(output, 1), "ROOT Planet"), Line(Play.Show(output, 2), "ROOT Planet"));
+		Assert.Equal(Play.Line(Play.Show(output, 1), "ROOT Planet"), Play.Line(Play.Show(output, 2), "ROOT Planet"));
 	}
 
 	[Fact]
@@ -201,11 +197,11 @@ public class WorldTests
 	{
 		string start = Play.Enter + "click NOT NOW;wait 0.5;show;";
 		string keys = Play.Run("BunnyIsland", start + "hold UpArrow 0.5;show", Play.Prefs());
-		Assert.NotEqual(Line(Play.Show(keys, 1), "ROOT Planet"), Line(Play.Show(keys, 2), "ROOT Planet"));
+		Assert.NotEqual(Play.Line(Play.Show(keys, 1), "ROOT Planet"), Play.Line(Play.Show(keys, 2), "ROOT Planet"));
 		string tilt = Play.Run("BunnyIsland", start + "tilt 0.5 0.2 0;wait 0.5;show", Play.Prefs(), "Android");
-		Assert.NotEqual(Line(Play.Show(tilt, 1), "ROOT Planet"), Line(Play.Show(tilt, 2), "ROOT Planet"));
+		Assert.NotEqual(Play.Line(Play.Show(tilt, 1), "ROOT Planet"), Play.Line(Play.Show(tilt, 2), "ROOT Planet"));
 		string other = Play.Run("BunnyIsland", start + "hold UpArrow 0.5;tilt 0.5 0.2 0;wait 0.5;show", Play.Prefs(), "OSXPlayer");
-		Assert.Equal(Line(Play.Show(other, 1), "ROOT Planet"), Line(Play.Show(other, 2), "ROOT Planet"));
+		Assert.Equal(Play.Line(Play.Show(other, 1), "ROOT Planet"), Play.Line(Play.Show(other, 2), "ROOT Planet"));
 	}
 
 	[Fact]
