@@ -52,7 +52,7 @@ public class WorldTests
 			+ Play.Enter + "key Escape;wait 0.5;click MAIN MENU", prefs);
 		Assert.Equal("1", Play.Read(prefs)["BunnyIslandObjective01"]);
 		Assert.Contains("Button \"SELECT WORLD\"", Play.Show(output, 1));
-		Assert.Equal(3, Count(output, "state:PAUSED" + System.Environment.NewLine) - 1);
+		Assert.Equal(4, Count(output, "state:PAUSED" + System.Environment.NewLine));
 		Assert.Equal(2, Count(output, "[scene BunnyIsland]"));
 		Assert.EndsWith("[scene Intro]", Play.From(output, "> click MAIN MENU").Split("AudioController")[0].Trim());
 	}
