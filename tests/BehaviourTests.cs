@@ -35,13 +35,13 @@ public class BehaviourTests
 	}
 
 	[Fact]
-	public void J22_HighScoresShowTheServersListAndLeaveForTheIntro()
+	public async System.Threading.Tasks.Task J22_HighScoresShowTheServersListAndLeaveForTheIntro()
 	{
 		int port = 5100 + new Random().Next(800);
 		var server = ScoreServer.Start("http://127.0.0.1:" + port + "/");
 		try
 		{
-			new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1:" + port + "/Score.php?Name=Ann&DeviceID=d1&Score=42&hash=" + Hash("Ann42mySecretKey")).Wait();
+			await new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1:" + port + "/Score.php?Name=Ann&DeviceID=d1&Score=42&hash=" + Hash("Ann42mySecretKey"));
 			string output = Play.Run("FluffyTailsScreen", "wait 0.1;show;click BACK", null, "WindowsPlayer", "http://127.0.0.1:" + port);
 			Assert.Contains("TEXT ScoreBoard: Ann 42", Play.Show(output, 1));
 			Assert.Contains("GUITEXT HighScores: Ann 42", Play.Show(output, 1));
