@@ -80,23 +80,21 @@ public static class Host
 			case "aim": Aim(rest); break;
 			case "press": Input.SetMouseButton(w.Length > 1 ? (int)Number(w[1]) : 0, true); Frame(); break;
 			case "release": Input.SetMouseButton(w.Length > 1 ? (int)Number(w[1]) : 0, false); Frame(); break;
-			case "key":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
-				Input.SetKey(key, true);
-				Frame();
-				Input.SetKey(key, false);
-				break;
-			case "hold":
-				KeyCode held = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
-				Input.SetKey(held, true);
-				Wait(Number(w[2]));
-				Input.SetKey(held, false);
-				break;
+			case "key": Hold(w[1], Engine.FrameTime); break;
+			case "hold": Hold(w[1], Number(w[2])); break;
 			case "tilt": Input.acceleration = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
 			case "touch": Input.touchCount = (int)Number(w[1]); break;
 			case "show": Show(); break;
 			default: Console.WriteLine("Unknown step " + w[0]); break;
 		}
+	}
+
+	static void Hold(string name, float seconds)
+	{
+		KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name);
+		Input.SetKey(key, true);
+		Wait(seconds);
+		Input.SetKey(key, false);
 	}
 
 	// A left click at a GUI point (origin top left): pressed for one frame, let go in the next.

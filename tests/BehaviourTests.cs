@@ -4,7 +4,6 @@ using Xunit;
 // J18, J22, J24, J25: rabbits, the high-score screen, the prototype gun and the small behaviours.
 public class BehaviourTests
 {
-
 	[Fact]
 	public void J18_SpawnersFillTheWorldUpToTwelveRabbits()
 	{

@@ -62,10 +62,8 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying;
 		public bool Play()
 		{
-			isPlaying = true;
 			Debug.Log("Animation.Play " + name);
 			return true;
 		}
@@ -75,10 +73,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1;
-		public bool isPlaying;
 		public void Play()
 		{
-			isPlaying = true;
 			Debug.Log("AudioSource.Play " + (clip == null ? "(no clip)" : clip.name) + " on " + name);
 		}
 	}

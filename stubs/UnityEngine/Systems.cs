@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float time { get; internal set; }
 		public static float timeScale = 1;
 	}
 
@@ -77,7 +76,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 		public static int loadedLevel { get { return Array.IndexOf(Engine.BuildOrder, Engine.LoadedLevelName); } }
-		public static string loadedLevelName { get { return Engine.LoadedLevelName; } }
 		public static bool isLoadingLevel { get { return Engine.PendingLevel != null; } }
 		public static void LoadLevel(string name) { Engine.PendingLevel = name; }
 		public static void LoadLevel(int index) { Engine.PendingLevel = Engine.BuildOrder[index]; }
@@ -149,7 +147,6 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		public readonly string url;
 		public string text = "", error;
-		public bool isDone { get { return true; } }
 
 		public WWW(string url)
 		{
@@ -185,8 +182,6 @@ namespace UnityEngine
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
 		public Collider collider;
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
