@@ -3,6 +3,7 @@
 // placeholders; no game logic lives here.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -39,13 +40,16 @@ public static class Scenes
 	static GameObject Obj(string name, string tag = "Untagged", GameObject parent = null)
 	{
 		GameObject go = new GameObject(name) { tag = tag };
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null) { go.transform.parent = parent.transform; go.transform.localPosition = Vector3.zero; }
 		return go;
 	}
 
 	static T Add<T>(GameObject go, Action<T> wire = null) where T : Component
 	{
 		T c = go.AddComponent<T>();
+		// A string field a scene leaves unset is empty, not null, as the engine serializes it.
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
 		if (wire != null) wire(c);
 		return c;
 	}

@@ -25,7 +25,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material[] materials = new Material[1];
+		public Material[] sharedMaterials = new Material[1];
 		[NonSerialized] bool instanced;
 
 		// Reading material or materials gives this renderer its own copies, as in the engine.
@@ -34,13 +34,14 @@ namespace UnityEngine
 			if (!instanced)
 			{
 				instanced = true;
-				for (int i = 0; i < materials.Length; i++)
-					if (materials[i] != null) materials[i] = new Material(materials[i]);
+				for (int i = 0; i < sharedMaterials.Length; i++)
+					if (sharedMaterials[i] != null) sharedMaterials[i] = new Material(sharedMaterials[i]);
 			}
-			return materials;
+			return sharedMaterials;
 		}
-		public Material material { get { return Instanced()[0]; } set { materials[0] = value; } }
-		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; } }
+		public Material[] materials { get { return Instanced(); } set { sharedMaterials = value; } }
+		public Material material { get { return Instanced()[0]; } set { sharedMaterials[0] = value; } }
+		public Material sharedMaterial { get { return sharedMaterials[0]; } set { sharedMaterials[0] = value; } }
 	}
 
 	public class ParticleSystem : Component { }

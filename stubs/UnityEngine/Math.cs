@@ -109,18 +109,21 @@ namespace UnityEngine
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
-			return new Quaternion(
+			Quaternion q = new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 				a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
 				a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+			// Kept at unit length, as the engine keeps rotations, so repeated turns do not drift.
+			float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
 
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = Vector3.Cross(u, v) * 2;
-			return v + t * q.w + Vector3.Cross(u, t);
+			return v + (t * q.w + Vector3.Cross(u, t)) / (q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 		}
 	}
 
