@@ -12,15 +12,16 @@ public class ClusterBombLauncher : Weapon {
     }
 
     /// <summary>
-    /// The projectile faces the mouse ray direction; ammo and reload rules come from base.Fire.
+    /// The projectile faces the mouse ray direction; Fire calls this only for a shot its ammo and
+    /// reload rules allow.
     /// </summary>
-    public override void Fire() {
+    public override void FireWeapon() {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         if (Projectile != null) {
             Instantiate(Projectile, Camera.main.gameObject.transform.position, Quaternion.LookRotation(ray.direction));
         }
         Debug.Log("Firing from ClusterBombLauncher ");
-        base.Fire();
+        base.FireWeapon();
     }
 
     public override void Unlock() {

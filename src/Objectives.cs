@@ -98,7 +98,7 @@ public class Objectives : MonoBehaviour {
 	/// </summary>
 	public void Save()
 	{
-		if (m_CurrentObjective != null)
+		if (m_CurrentObjective != null && drawSmallObjectiveBox)
 		{
 			m_CurrentObjective.SaveValue();
 		}
@@ -692,7 +692,8 @@ public class Objectives : MonoBehaviour {
 			}
 		}
 
-		if (m_CurrentObjective != null)
+		// Only a running objective counts down; one that is only offered waits for PLAY.
+		if (m_CurrentObjective != null && drawSmallObjectiveBox)
 		{
 			m_CurrentObjective.Update();	
 		}

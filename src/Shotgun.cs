@@ -102,6 +102,7 @@ public class Shotgun : Weapon {
         if(m_hasFired || Camera.main == null) return;
 
         firecount = 5;
+        fireOffsetTimer = 0.0f;
         m_hasFired = true;
         base.Fire();
         

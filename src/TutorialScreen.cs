@@ -37,6 +37,12 @@ public class TutorialScreen : MonoBehaviour {
             Tutorials[0].SetActive(true);
     }
 
+    void OnDestroy() {
+        // A step left before it is done still has its listener registered.
+        Events.instance.RemoveListener<Hand.CarrotPickedEvent>(OnCarrotPicked);
+        Events.instance.RemoveListener<RabbitKilledEvent>(OnRabbitKilled);
+    }
+
     void DeactivateAll() {
         foreach(GameObject go in Tutorials)
             go.SetActive(false);

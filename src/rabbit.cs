@@ -100,6 +100,7 @@ public class Rabbit : MonoBehaviour
 		float    angleRadians    = Mathf.Acos(cosine); 
 		
 		totalRotation = angleRadians * Mathf.Rad2Deg;
+		currentRotation = 0;
 		
 		// For parallel or opposite directions the cross product is zero and Normalize yields a
 		// zero axis.
@@ -345,6 +346,7 @@ public class Rabbit : MonoBehaviour
 				if (dist > 9 && scaredTimer > 5)
 				{
 					SetNotScared();
+					SetState(RabbitState.WANDERING);
 				}
 			}
 

@@ -12,7 +12,7 @@ public class InProcessTests : IDisposable
 {
 	readonly string prefs = Play.Prefs();
 
-	public InProcessTests() { Console.SetOut(TextWriter.Null); }
+	public InProcessTests() { Console.SetOut(TextWriter.Null); UnityEngine.Random.seed = 0; }
 	public void Dispose() { Engine.Unload(); }
 
 	static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
@@ -84,6 +84,12 @@ public class InProcessTests : IDisposable
 		Host.Wait(30);
 		Assert.True(Vector3.Distance(rabbit.transform.position, target) < 0.3f);
 		Assert.InRange(rabbit.transform.position.magnitude, 4.99f, 5.01f);
+		Vector3 second = Vector3.Normalize(target + Vector3.Cross(target, Vector3.up) * 0.2f) * 5;
+		rabbit.NavigateToPosition(second);
+		Host.Frame();
+		Assert.True(Vector3.Distance(rabbit.transform.position, target) < 0.5f);
+		Host.Wait(30);
+		Assert.True(Vector3.Distance(rabbit.transform.position, second) < 0.3f);
 	}
 
 	[Fact]
@@ -103,8 +109,15 @@ public class InProcessTests : IDisposable
 		Assert.Equal("RabbitScared", mesh.sharedMaterial.name);
 		Host.Wait(4.5f);
 		Assert.Equal("RabbitScared", mesh.sharedMaterial.name);
-		Host.Wait(1);
+		Vector3 at = rabbit.transform.position;
+		Host.Wait(0.5f);
+		float scaredRun = Vector3.Distance(at, rabbit.transform.position);
+		for (int frame = 0; frame < 150 && mesh.sharedMaterial.name != "Rabbit"; frame++) Host.Frame();
+		Assert.True(Vector3.Distance(Camera.main.transform.position, rabbit.transform.position) > 9);
 		Assert.Equal("Rabbit", mesh.sharedMaterial.name);
+		at = rabbit.transform.position;
+		Host.Wait(0.5f);
+		Assert.True(Vector3.Distance(at, rabbit.transform.position) < scaredRun / 2);
 	}
 
 	[Fact]

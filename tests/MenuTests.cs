@@ -51,6 +51,10 @@ public class MenuTests
 		string output = Play.Run("TutorialIsland", "key F2;key Escape;wait 0.2", prefs);
 		Assert.False(Play.Read(prefs).ContainsKey("RabbitsKilled"));
 		Assert.InRange(output.IndexOf("[scene LoadingScreen]"), 0, output.IndexOf("[scene Intro]"));
+
+		string left = Play.Run("TutorialIsland", Next + Next + "aim Carrot;press;release;wait 0.3;" + Next + Next + Next + "key Escape;wait 0.5;click KILL;wait 4.2;"
+			+ Play.Enter + "click PLAY;wait 1.5;aim Rabbit;press;release;wait 1;show", Play.Prefs(("PlayedTutorial", 1)));
+		Assert.Matches("Label \"[1-9] / 20\"", Play.Show(left, 1));
 	}
 
 	[Fact]

@@ -34,9 +34,11 @@ public class WeaponTests
 	public void J12_ShotgunKillsRabbitsDamagesCratesPushesBodiesAndScaresNearItsLastPellet()
 	{
 		string prefs = Play.Prefs();
-		string rabbit = Play.Run("BunnyIsland", FreePlay + "aim Rabbit;press;release;wait 0.8", prefs);
+		string shot = "aim Rabbit;press;release;wait 1;";
+		string rabbit = Play.Run("BunnyIsland", FreePlay + shot + shot + shot + shot + shot, prefs);
 		Assert.Contains("Firing from shotgun", rabbit);
-		Assert.Equal("1", Play.Read(prefs)["RabbitsKilled"]);
+		Assert.Equal((rabbit.Split("**>> Rabbit Killed").Length - 1).ToString(), Play.Read(prefs)["RabbitsKilled"]);
+		Assert.DoesNotContain("You killed 2", rabbit);
 
 		string crate = Play.Run("BunnyIsland", Play.Enter + "click PLAY;wait 2;aim AmmoCrate;press;release;wait 0.8;show;aim AmmoCrate;press;release;wait 0.8", Play.Prefs(("ObjectiveIndex", 3)));
 		string first = crate.Split("> aim AmmoCrate")[1];
@@ -90,10 +92,11 @@ public class WeaponTests
 	public void J16_ClusterBombsUseAmmoAndUnlockingOneShowsTheUnlockBanner()
 	{
 		string prefs = Armed("Cluster Bomb Launcher", 3);
-		string output = Play.Run("BunnyIsland", FreePlay + "click 640 300;wait 0.1;show", prefs);
+		string output = Play.Run("BunnyIsland", FreePlay + "click 640 300;wait 0.1;click 640 300;wait 0.1;show", prefs);
 		Assert.Contains("Firing from ClusterBombLauncher", output);
 		Assert.Contains("ClusterBomb(Clone) x1", Play.Show(output, 1));
 		Assert.Equal("2", Play.Read(prefs)["Cluster Bomb LauncherAmmoCount"]);
+		Assert.DoesNotContain("ClusterBomb(Clone)", Play.Run("BunnyIsland", FreePlay + "click 640 300;wait 0.1;show", Armed("Cluster Bomb Launcher", 0)));
 
 		string store = Play.Run("BunnyIsland", FreePlay + "key F3;key Escape;wait 0.5;click BUNNY KILLER STORE;wait 0.2;click CLUSTER BOMB LAUNCHER - 100 KILLS;wait 0.2;show", Play.Prefs(), "WindowsEditor");
 		Assert.Contains("TEXT UnlockBanner: NEW WEAPON UNLOCKED", Play.Show(store, 1));

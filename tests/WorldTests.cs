@@ -55,6 +55,10 @@ public class WorldTests
 		Assert.Equal(4, Count(output, "state:PAUSED" + System.Environment.NewLine));
 		Assert.Equal(2, Count(output, "[scene BunnyIsland]"));
 		Assert.EndsWith("[scene Intro]", Play.From(output, "> click MAIN MENU").Split("AudioController")[0].Trim());
+
+		string early = Play.Prefs(("BunnyIslandObjective01", 5));
+		Play.Run("BunnyIsland", "click 950 330;wait 1;key Escape;wait 0.5", early);
+		Assert.Equal("5", Play.Read(early)["BunnyIslandObjective01"]);
 	}
 
 	static int Count(string text, string part)
@@ -135,11 +139,13 @@ public class WorldTests
 	[Fact]
 	public void J8_ATimedObjectiveFailsWhenItsTimeRunsOutAndCanBeRetried()
 	{
-		string output = Play.Run("SnowLand", Play.Enter + "click PLAY;wait 50;show;wait 12;show;click RETRY;wait 0.5",
+		string output = Play.Run("SnowLand", Play.Enter + "click PLAY;wait 0.1;show;wait 62;show;click RETRY;wait 0.5",
 			Play.Prefs(("ObjectiveWorldIndex", 2), ("Snow White", 1)));
 		Assert.Contains("Label \"KILL 15 BUNNIES\" [ObjectiveTitle]", Play.Show(output, 1));
+		Assert.Contains("Label \"59.8", Play.Show(output, 1));
 		Assert.Contains("Label \"FAILED OBJECTIVE\"", Play.Show(output, 2));
 		Assert.Contains("Starting Objective KILL 15 BUNNIES", Play.From(output, "> click RETRY"));
+		Assert.DoesNotContain("FAILED OBJECTIVE", Play.Run("SnowLand", Play.Enter + "click NOT NOW;wait 62;show", Play.Prefs(("ObjectiveWorldIndex", 2), ("Snow White", 1))));
 	}
 
 	[Fact]
