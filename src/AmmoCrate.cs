@@ -25,6 +25,8 @@ public class AmmoCrate : MonoBehaviour {
 	/// The material is swapped once, on the first hit, whatever the damage.
 	/// </summary>
 	public void TakeDamage(float damage){
+		// A crate already at 0 has exploded; its removal waits for the end of the frame.
+		if(m_Health <= 0) return;
 		m_Health -= damage;
 		
 		if(!isDamaged){

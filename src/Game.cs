@@ -193,6 +193,7 @@ public class Game : MonoBehaviour
 				
 				PauseCamera.SetActive( false );
 				GameCamera.SetActive( true );
+				GameUI.SetActive( true );
 				
 				if( m_LastState != State.PAUSED )
 				{
@@ -419,18 +420,21 @@ public class Game : MonoBehaviour
 			if( GUILayout.Button( "SELECT WORLD", "BunnyButtonSmall" ) )
 			{
 				Application.LoadLevel( Application.loadedLevel );
+				GUILayout.EndArea();
 				return;
 			}
 			
 			if( GUILayout.Button( "BUNNY KILLER STORE", "BunnyButtonSmall" ) )
 			{
 				SetState( State.SHOP );
+				GUILayout.EndArea();
 				return;
 			}
 			
 			if( GUILayout.Button( "MAIN MENU", "BunnyButtonSmall" ) )
 			{
 				Application.LoadLevel( "Intro" );
+				GUILayout.EndArea();
 				return;
 			}
 			

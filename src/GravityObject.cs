@@ -7,7 +7,7 @@ public class GravityObject : MonoBehaviour
 	
 	}
 
-	void Update()
+	void FixedUpdate()
 	{
 		Vector3 Gravity = Vector3.zero - this.transform.position;
 		

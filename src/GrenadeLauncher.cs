@@ -10,7 +10,7 @@ public class GrenadeLauncher : Weapon {
 
     /// <summary>
     /// Launch strength follows the planet rotation speed: speed 1 gives 205, clamped to 200, plus
-    /// 100 is 300 forward and 450 upward.
+    /// 100 is 300 along the aim ray's x and z and 450 along its y.
     /// </summary>
     public override void FireWeapon() {
         base.FireWeapon();
@@ -24,7 +24,7 @@ public class GrenadeLauncher : Weapon {
                 float force = WorldNavigationController.Instance.GetRotationSpeed() * 205.0f;
                 force = Mathf.Clamp(force, 0.0f, 200.0f);
                 force += 100.0f;
-                go.rigidbody.AddForce(Vector3.Scale(Camera.main.transform.forward, new Vector3(force, force+150, force)));
+                go.rigidbody.AddForce(Vector3.Scale(ray.direction, new Vector3(force, force+150, force)));
                 // Fixed spin so bounces look tumbling.
                 go.rigidbody.angularVelocity = new Vector3(10, 0, 20);
             }

@@ -35,10 +35,10 @@ public class Gun : MonoBehaviour
 		{
 			Vector3 newOrigin = GameCamera.transform.position + new Vector3( -1, -1, 0 );
 			
-			Vector3 newDirection = direction - newOrigin;
+			Vector3 newDirection = hit.point - newOrigin;
 			
 			
-			Instantiate( Rocket, newOrigin, Quaternion.LookRotation( -newDirection ) );
+			Instantiate( Rocket, newOrigin, Quaternion.LookRotation( newDirection ) );
 		}
 		else
 		{
@@ -63,7 +63,7 @@ public class Gun : MonoBehaviour
 			
 			ParticleSystem splat = (ParticleSystem)Instantiate( BloodSplat, hit.point, Quaternion.LookRotation( hit.normal ) );
 			
-			splat.transform.parent = hit.collider.gameObject.transform;
+			splat.transform.parent = hit.collider.gameObject.transform.parent;
 		}
 		
 		if( hit.collider.gameObject.tag == "PhysicsObject" )
@@ -113,9 +113,9 @@ public class Gun : MonoBehaviour
 				}
 			}
 		
-			if( Input.GetMouseButton( 1 ) && ShootTimer > FireDelay )
+			if( Input.GetMouseButton( 1 ) && ShootTimer2 > SecondaryFireDelay )
 			{
-				ShootTimer = 0.0f;
+				ShootTimer2 = 0.0f;
 				
 				RaycastHit hit;
 				

@@ -637,20 +637,24 @@ public class Objectives : MonoBehaviour {
 			WeaponManager.Instance.Disable("DISABLE NEXT OBJECTIVE STATE");
 		}
 		
-		// Keys 1 to 3 change the saved world index, objective index and rocket launcher ammo. They
-		// take effect in the running game only where values are read back from PlayerPrefs.
-		if (Input.GetKeyDown(KeyCode.Alpha1))
+		// Keys 1 to 3 change the saved world index, objective index and rocket launcher ammo, in the
+		// Windows editor only. They take effect in the running game only where values are read
+		// back from PlayerPrefs.
+		if (Application.platform == RuntimePlatform.WindowsEditor)
 		{
-			PlayerPrefs.SetInt("ObjectiveWorldIndex", PlayerPrefs.GetInt("ObjectiveWorldIndex") + 1);	
-		}
-		if (Input.GetKeyDown(KeyCode.Alpha2))
-		{
-			PlayerPrefs.SetInt("ObjectiveIndex", PlayerPrefs.GetInt("ObjectiveIndex") + 1);	
-		}
-		if (Input.GetKeyDown(KeyCode.Alpha3))
-		{
-			PlayerPrefs.SetInt("Rocket Launcher", 1);
-			PlayerPrefs.SetInt("Rocket LauncherAmmoCount", 100);
+			if (Input.GetKeyDown(KeyCode.Alpha1))
+			{
+				PlayerPrefs.SetInt("ObjectiveWorldIndex", PlayerPrefs.GetInt("ObjectiveWorldIndex") + 1);	
+			}
+			if (Input.GetKeyDown(KeyCode.Alpha2))
+			{
+				PlayerPrefs.SetInt("ObjectiveIndex", PlayerPrefs.GetInt("ObjectiveIndex") + 1);	
+			}
+			if (Input.GetKeyDown(KeyCode.Alpha3))
+			{
+				PlayerPrefs.SetInt("Rocket Launcher", 1);
+				PlayerPrefs.SetInt("Rocket LauncherAmmoCount", 100);
+			}
 		}
 		if (start)
 		{

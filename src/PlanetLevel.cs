@@ -7,6 +7,7 @@ public class PlanetLevel : MonoBehaviour
     /// <summary>
     /// One scatter entry: a prefab and its Density.
     /// </summary>
+    [System.Serializable]
     public class ScatterObject {
         public GameObject Object;
         public int Density;

@@ -50,6 +50,8 @@ public class ScareRabbitsObjective : Objective
 		base.Reset ();
 
 		Current = 0;
+		hasCompleted = false;
+		completetimer = 0;
 	}
 
 	public override void LoadValue()

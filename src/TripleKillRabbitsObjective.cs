@@ -39,6 +39,7 @@ public class TripleKillRabbitsObjective : Objective
 	{
 		base.Failed();
 		Events.instance.RemoveListener<RabbitTripleKillEvent>(OnEvent);
+		Events.instance.RemoveListener<RabbitMegaKillEvent>(OnMegaEvent);
 	}
 
 	/// <summary>

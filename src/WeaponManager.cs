@@ -160,6 +160,7 @@ public class WeaponManager : MonoBehaviour {
 					selectedWeapon = weapon;
 				} else {
 					SetWeapon("Shotgun", silent);
+					return;
 				}
 			} else {
 				weapon.UnSelectWeapon();

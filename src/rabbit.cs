@@ -173,6 +173,11 @@ public class Rabbit : MonoBehaviour
 
 	public void SetScared(Vector3 position)
 	{
+		// Checked before the state becomes SCARED below.
+		if (State ==  RabbitState.BEINGLOVED)
+		{
+			SetNotInLove();
+		}
 		if (RabbitAnimator != null) RabbitAnimator.speed= 1.2f;
 
 		SetState(RabbitState.SCARED);
@@ -188,10 +193,6 @@ public class Rabbit : MonoBehaviour
 		if (isScared == false && Health > 0)
 		{
 			Events.instance.Raise(new RabbitScaredEvent());
-			if (State ==  RabbitState.BEINGLOVED)
-			{
-				SetNotInLove();
-			}
 		
 			isScared = true;
 			Debug.Log("*****  Setting rabbit scared");
@@ -283,7 +284,7 @@ public class Rabbit : MonoBehaviour
 
 	private void SetNotInLove()
 	{
-		Destroy(bunnyLoveParticles);
+		Destroy(bunnyLoveParticles.gameObject);
 		RabbitAnimator.speed = 1;
 		SetState(RabbitState.WANDERING);
 	}

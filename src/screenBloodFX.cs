@@ -8,7 +8,7 @@ public class ScreenBloodFX : MonoBehaviour
 	void Start ()
 	{
 		// The emitter is spawned once at this object's position and rotation.
-		Instantiate(bloodEmitter, gameObject.transform.position, gameObject.transform.localRotation);
+		Instantiate(bloodEmitter, gameObject.transform.position, gameObject.transform.rotation);
 	}
 	
 	/// <summary>

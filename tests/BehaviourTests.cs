@@ -62,13 +62,15 @@ public class BehaviourTests
 	public void J24_ThePrototypeGunShootsBulletsByTouchOrClickAndRocketsByRightClick()
 	{
 		string output = Play.Run("Game", "show;click WEAPON;aim Rabbit;touch 1;wait 0.3;touch 0;wait 0.3;show;click 640 360;wait 0.3;show;"
-			+ "aim PhysicsObject;press;release;wait 0.3;show;press 1;release 1;show");
+			+ "aim PhysicsObject;press;release;wait 0.3;show;press 1;show;release 1;wait 0.5;show");
 		Assert.DoesNotContain("ROOT Rabbit at", Play.Show(output, 2));
 		Assert.Contains("RabbitGib(Clone) x1", Play.Show(output, 2));
+		Assert.Contains("BloodSplat(Clone) x1", Play.Show(output, 2));
 		Assert.Contains("GroundBulletHit(Clone)", Play.Show(output, 3));
 		Assert.NotEqual(Play.Line(Play.Show(output, 3), "ROOT Barrel"), Play.Line(Play.Show(output, 4), "ROOT Barrel"));
 		Assert.Contains("Rocket(Clone) x1", Play.Show(output, 5));
 		Assert.Contains("Bullet fired", output);
+		Assert.Contains("RocketExplosion(Clone) x1", Play.Show(output, 6));
 	}
 
 	[Fact]

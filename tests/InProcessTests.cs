@@ -61,12 +61,36 @@ public class InProcessTests : IDisposable
 			Assert.Equal(1, failed);
 			Assert.Equal(1, scare.Current);
 			Assert.Equal(1, completed);
+
+			ScareRabbitsObjective reached = new ScareRabbitsObjective("SCARE 1") { AmountToAchieve = 1 };
+			reached.StartObjective();
+			Events.instance.Raise(new RabbitScaredEvent());
+			reached.Reset();
+			Time.timeScale = 1;
+			Engine.Step();
+			for (int i = 0; i < 10; i++) reached.Update();
+			Assert.Equal(1, completed);
 		}
 		finally
 		{
 			Events.instance.RemoveListener(onComplete);
 			Events.instance.RemoveListener(onFail);
 		}
+	}
+
+	[Fact]
+	public void J17_ACrateHitTwiceInOneFrameExplodesOnce()
+	{
+		Host.Start("BunnyIsland", RuntimePlatform.WindowsPlayer, prefs);
+		Host.Wait(3);
+		int destroyed = 0;
+		Events.EventDelegate<AmmoCrate.CrateDestroyedEvent> count = e => destroyed++;
+		Events.instance.AddListener(count);
+		AmmoCrate crate = GameObject.FindGameObjectWithTag("AmmoCrate").GetComponent<AmmoCrate>();
+		crate.TakeDamage(100);
+		crate.TakeDamage(100);
+		Events.instance.RemoveListener(count);
+		Assert.Equal(1, destroyed);
 	}
 
 	[Fact]

@@ -86,6 +86,10 @@ public class WeaponTests
 		Assert.Contains("Grenade(Clone) x1", Play.Show(output, 1));
 		Assert.Contains("GrenadeExplosion(Clone) x1", Play.Show(output, 2));
 		Assert.Contains("**>> Rabbit Killed", Play.From(output, "> wait 0.3"));
+
+		string aimed = Play.Show(Play.Run("BunnyIsland", FreePlay + "click 400 300;wait 2.1;click 880 300;wait 2.1;show", Armed("Grenade Launcher", 5)), 1);
+		Assert.Matches("ROOT 3DAudio\\(Clone\\) at \\(-[1-9]", aimed);
+		Assert.Matches("ROOT 3DAudio\\(Clone\\) at \\([1-9]", aimed);
 	}
 
 	[Fact]

@@ -14,7 +14,7 @@ public class WorldTests
 
 	static string Throws(int count)
 	{
-		return string.Concat(System.Linq.Enumerable.Repeat("click 640 300;wait 2.5;", count));
+		return string.Concat(System.Linq.Enumerable.Repeat("click 640 480;wait 2.5;", count));
 	}
 
 	[Fact]
@@ -48,10 +48,11 @@ public class WorldTests
 	{
 		string prefs = Play.Prefs();
 		string output = Play.Run("BunnyIsland", Play.Enter + "click PLAY;wait 1;aim Rabbit;press;release;wait 0.5;key Escape;wait 0.5;show;"
-			+ "click RESUME;wait 0.5;key Escape;wait 0.5;key Escape;wait 0.5;key Escape;wait 0.5;click SELECT WORLD;wait 0.1;"
+			+ "click RESUME;wait 0.5;show;key Escape;wait 0.5;key Escape;wait 0.5;key Escape;wait 0.5;click SELECT WORLD;wait 0.1;"
 			+ Play.Enter + "key Escape;wait 0.5;click MAIN MENU", prefs);
 		Assert.Equal("1", Play.Read(prefs)["BunnyIslandObjective01"]);
 		Assert.Contains("Button \"SELECT WORLD\"", Play.Show(output, 1));
+		Assert.Contains("ROOT GameUI at", Play.Show(output, 2));
 		Assert.Equal(4, Count(output, "state:PAUSED" + System.Environment.NewLine));
 		Assert.Equal(2, Count(output, "[scene BunnyIsland]"));
 		Assert.EndsWith("[scene Intro]", Play.From(output, "> click MAIN MENU").Split("AudioController")[0].Trim());
@@ -211,11 +212,15 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void J26_F5ResetsProgressAndTheNumberKeysChangeTheSavedIndices()
+	public void J26_F5ResetsProgressAndTheEditorsNumberKeysChangeTheSavedIndices()
 	{
 		string prefs = Play.Prefs(("RabbitsKilled", 50), ("Rocket Launcher", 1), ("Snow White", 1), ("ObjectiveIndex", 1));
 		Play.Run("BunnyIsland", Play.Enter + "key Alpha1;key Alpha2;key Alpha3", prefs);
 		var saved = Play.Read(prefs);
+		Assert.Equal("1", saved["ObjectiveIndex"]);
+		Assert.False(saved.ContainsKey("ObjectiveWorldIndex") || saved.ContainsKey("Rocket LauncherAmmoCount"));
+		Play.Run("BunnyIsland", Play.Enter + "key Alpha1;key Alpha2;key Alpha3", prefs, "WindowsEditor");
+		saved = Play.Read(prefs);
 		Assert.Equal(new[] { "1", "2", "100" }, new[] { saved["ObjectiveWorldIndex"], saved["ObjectiveIndex"], saved["Rocket LauncherAmmoCount"] });
 
 		string output = Play.Run("BunnyIsland", Play.Enter + "key F5;wait 0.5;show", prefs, "WindowsEditor");
