@@ -39,10 +39,8 @@ public class BunnyKilledScore : MonoBehaviour {
 	
 	void OnRabbitKilled(RabbitKilledEvent e)
 	{
-		int rabbitsKilled = 0;
-		
 		// A missing key reads as 0, so the first kill saves 1.
-		rabbitsKilled= PlayerPrefs.GetInt("RabbitsKilled") + 1;
+		int rabbitsKilled = PlayerPrefs.GetInt("RabbitsKilled") + 1;
 		
 		PlayerPrefs.SetInt("RabbitsKilled", rabbitsKilled);
 		

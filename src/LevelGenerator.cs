@@ -97,8 +97,7 @@ public class LevelGenerator : MonoBehaviour
 	//Random crates around the world that knock shit up
 	public void GeneratePhysicsCubes(int count)
 	{
-		List<RaycastHit> ListObj = new List<RaycastHit>(); 
-		ListObj = GetRandomPlacements(count);
+		List<RaycastHit> ListObj = GetRandomPlacements(count); 
 
 		float HoverValue = 2.2f;
 		
@@ -115,8 +114,7 @@ public class LevelGenerator : MonoBehaviour
 	//this gets random rabbit spawners placed around the world.  these make more rabbits over time.
 	private void GenerateRabbitSpawners(int count)
 	{
-		List<RaycastHit> ListObj = new List<RaycastHit>(); 
-		ListObj = GetRandomPlacements(count);
+		List<RaycastHit> ListObj = GetRandomPlacements(count); 
 			
 		float HoverValue = 0.0f;
 		
@@ -154,8 +152,8 @@ public class LevelGenerator : MonoBehaviour
 
 			// Range with int bounds excludes the upper bound, so every index is valid; an empty
 			// Spawn list throws here.
-			int num = Random.Range(0, Spawn.Count);
-			GameObject FlowerObj = (GameObject)Instantiate(Spawn[num],ListObj[i].point,Quaternion.LookRotation(ListObj[i].normal));
+			int index = Random.Range(0, Spawn.Count);
+			GameObject FlowerObj = (GameObject)Instantiate(Spawn[index],ListObj[i].point,Quaternion.LookRotation(ListObj[i].normal));
 			//get a random scale member and use it to scale the flower
 			float scale = Random.Range(size.x, size.y);
 			FlowerObj.transform.Rotate(Random.Range(-10,10),Random.Range(-10,10),Random.Range(-360,360),Space.World);
@@ -173,8 +171,7 @@ public class LevelGenerator : MonoBehaviour
 	/// </summary>
 	public void SpawnCrates(int count)
 	{
-		List<RaycastHit> ListObj = new List<RaycastHit>(); 
-		ListObj = GetRandomPlacements(count);
+		List<RaycastHit> ListObj = GetRandomPlacements(count); 
 		
 		float HoverValue = 2.2f;
 		

@@ -88,11 +88,8 @@ public class Rabbit : MonoBehaviour
 		startPosition = transform.position - planetCentre;
 		targetPosition = targetPosition - planetCentre;
 
-		Vector3  startVector = startPosition;
-		Vector3  endVector = targetPosition;
-		
-		Vector3  fromVector = Vector3.Normalize(startVector);
-		Vector3  toVector   = Vector3.Normalize(endVector);
+		Vector3  fromVector = Vector3.Normalize(startPosition);
+		Vector3  toVector   = Vector3.Normalize(targetPosition);
 		
 		// This is the angle between the two directions, from 0 to 180 degrees. Perpendicular
 		// directions give cosine 0, which is 90 degrees.

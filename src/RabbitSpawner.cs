@@ -80,8 +80,7 @@ public class RabbitSpawner : MonoBehaviour {
                 prefab = DefaultRabbit;
             }
 			
-			var obj = Instantiate(prefab, transform.position, transform.rotation);
-			var rabbitobj = (GameObject)obj;
+			var rabbitobj = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
 			// Needs an object tagged Planet in the scene, or the parenting throws.
 			var parent = GameObject.FindGameObjectWithTag("Planet");
 			rabbitobj.transform.parent = parent.transform;
