@@ -497,7 +497,7 @@ public class Game : MonoBehaviour
 	}
 	
 	private bool isGatheringKills = false;
-	private int m_MulitpleRabbitsKilled = 0;
+	private int m_MultipleRabbitsKilled = 0;
 	private float m_KillTimer = 0f;
 	private float m_TimeBetweenDoubleKills = 0.1f;
 	
@@ -512,23 +512,23 @@ public class Game : MonoBehaviour
 				isGatheringKills = false;
 				m_KillTimer = 0f;
 				
-				if( m_MulitpleRabbitsKilled == 2 )
+				if( m_MultipleRabbitsKilled == 2 )
 				{
 					Events.instance.Raise( new RabbitDoubleKillEvent() );
 				}
 				
-				if( m_MulitpleRabbitsKilled == 3 )
+				if( m_MultipleRabbitsKilled == 3 )
 				{
 					Events.instance.Raise( new RabbitTripleKillEvent() );
 				}
 				
-				if( m_MulitpleRabbitsKilled > 3 )
+				if( m_MultipleRabbitsKilled > 3 )
 				{
 					Events.instance.Raise( new RabbitMegaKillEvent() );
 				}
 			
-				Debug.Log( "You killed " + m_MulitpleRabbitsKilled + " rabbits" );
-				m_MulitpleRabbitsKilled = 0;
+				Debug.Log( "You killed " + m_MultipleRabbitsKilled + " rabbits" );
+				m_MultipleRabbitsKilled = 0;
 			}
 		}
 	}
@@ -557,7 +557,7 @@ public class Game : MonoBehaviour
 	
 	void OnRabbitKilled( RabbitKilledEvent e )
 	{
-		m_MulitpleRabbitsKilled++;
+		m_MultipleRabbitsKilled++;
 		isGatheringKills = true;
 		
 		Debug.Log( "**>> Rabbit Killed" );

@@ -74,7 +74,7 @@ public class Objectives : MonoBehaviour {
 	public float xoffset = -45;
 		
 	/// <summary>
-	/// Raises the destroy event.
+	/// Stops listening for objective events.
 	/// </summary>
 	void OnDestroy()
 	{

@@ -32,7 +32,7 @@ public class Rabbit : MonoBehaviour
 	private float 				AutoKillTimer = 0.5f;
 	private float				AutoDeathTimer = 0;
 	private bool				IsAutoKill = false;
-	private ParticleSystem      BunnyLoveParticles = null;
+	private ParticleSystem      BunnyLoveParticlesPrefab = null;
 	private float				totalRotation = 0;
 	private float 				currentRotation = 0;
 	private Vector3				rotationAxis;
@@ -72,7 +72,7 @@ public class Rabbit : MonoBehaviour
 			SetNotScared();
 			scaredTimer = 0;
 			// The particles are parented to the rabbit so they follow it.
-			bunnyLoveParticles = (ParticleSystem)Instantiate(BunnyLoveParticles);
+			bunnyLoveParticles = (ParticleSystem)Instantiate(BunnyLoveParticlesPrefab);
 			bunnyLoveParticles.transform.position = transform.position;
 			bunnyLoveParticles.transform.parent = transform;
 			break;
@@ -165,7 +165,7 @@ public class Rabbit : MonoBehaviour
 
 		m_planet = GameObject.Find("Planet");
 
-		BunnyLoveParticles = (ParticleSystem)Resources.Load("Particles/BunnyLove", typeof(ParticleSystem));
+		BunnyLoveParticlesPrefab = (ParticleSystem)Resources.Load("Particles/BunnyLove", typeof(ParticleSystem));
 	}
 
 	public void SetScared(Vector3 position)
